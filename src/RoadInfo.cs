@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class RoadInfo : MonoBehaviour
+{
+
+    public Transform StartPoint;
+    public Transform EndPoint;
+}
