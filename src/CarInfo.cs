@@ -57,11 +57,11 @@ public class CarInfo : MonoBehaviour
     }
 
     public void init(CarData data){
-        // Attribute type 1 gives HP, 2 horizontal speed and 3 mass; all three are indexed by
-        // ArmorLevel. A stored 120 for type 2 gives HorizontalSpeed 12.
+        // Attribute type 1 gives HP, 2 horizontal speed and 3 mass, indexed by ArmorLevel,
+        // OperateLevel and WeightLevel. A stored 120 for type 2 gives HorizontalSpeed 12.
         MaxHp = HP = CarDataManager.instance.GetCarAttribute(data.ID, 1).Value[data.ArmorLevel];
-        HorizontalSpeed = CarDataManager.instance.GetCarAttribute(data.ID, 2).Value[data.ArmorLevel] * 0.1f;
-        m_car.mass = CarDataManager.instance.GetCarAttribute(data.ID, 3).Value[data.ArmorLevel];//mass越大感觉车越轻不听控制
+        HorizontalSpeed = CarDataManager.instance.GetCarAttribute(data.ID, 2).Value[data.OperateLevel] * 0.1f;
+        m_car.mass = CarDataManager.instance.GetCarAttribute(data.ID, 3).Value[data.WeightLevel];//mass越大感觉车越轻不听控制
         // Freezing Y rotation keeps the body from spinning sideways while alive; death clears all
         // constraints.
         m_car.constraints = RigidbodyConstraints.FreezeRotationY;

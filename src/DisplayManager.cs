@@ -11,6 +11,8 @@ using DG.Tweening;
 public class DisplayManager : MonoBehaviour
 {
     public static DisplayManager instance;
+    // Camera positions: 0 car info, 1 car upgrade, 2 weapon page.
+    public enum DisplayPageEnum { CarInfo, CarUpgrade, WeaponPage }
     private GraphicRaycaster[] _graphic = new GraphicRaycaster[4];
     private List<GameObject> DisplayCars = new List<GameObject>();
     private List<GameObject> DisplayWeapons = new List<GameObject>();
@@ -119,6 +121,10 @@ public class DisplayManager : MonoBehaviour
     {
         // index must be within CameraPositions.
         SceneCamera.transform.DOLocalMove(CameraPositions[index], 0.5f).SetEase(Ease.OutCirc);
+    }
+    public void ExchangeCamera(DisplayPageEnum page)
+    {
+        ExchangeCamera((int)page);
     }
     /// <summary>
     /// UI检查

@@ -1,6 +1,13 @@
 using System.Collections.Generic;
 using UnityEngine;
 
+// 奖励类型
+public enum AwardType
+{
+    Gold,
+    Diamond
+}
+
 /// <summary>
 /// 界面管理器
 /// </summary>
@@ -101,6 +108,10 @@ public class UiManager : Singleton<UiManager>
         info.DiamondCouts = diamond;
         CurrentPopup = prefab.transform;
         prefab.SetActive(true);
+    }
+    public void ShowRewardPopup(AwardType type, int count)
+    {
+        ShowRewardPopup(type == AwardType.Gold ? count : 0, type == AwardType.Diamond ? count : 0);
     }
     public void ShowNewRecordPopup()
     {
@@ -205,7 +216,7 @@ public class UiManager : Singleton<UiManager>
     #endregion
 
     #region 二级界面
-    public void ShowTopBar(bool open, bool back = true)
+    public void ShowTopBar(bool open = true, bool back = true)
     {
         GameObject prefab;
         if (TopBarRoot.Find("TopBar"))

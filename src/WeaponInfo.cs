@@ -47,12 +47,12 @@ public class WeaponInfo : MonoBehaviour
     }
 
     public void init(WeaponData data){
-        // Attribute type 1 gives damage, 2 magazine size and 3 reload time in milliseconds; all
-        // are indexed by the global WeaponIndex, not by WeaponData levels. A stored 1500 gives 1.5
+        // Attribute type 1 gives damage, 2 magazine size and 3 reload time in milliseconds,
+        // indexed by the weapon's DamageLevel, BulletLevel and ReloadLevel. A stored 1500 gives 1.5
         // seconds.
-        ShootDamage = WeaponDataManager.instance.GetWeaponAttribute(data.ID, 1).Value[GlobalData.instance.WeaponIndex];
-        BulletCount = MaxBulletCount = WeaponDataManager.instance.GetWeaponAttribute(data.ID, 2).Value[GlobalData.instance.WeaponIndex];
-        LimitReloadTime = WeaponDataManager.instance.GetWeaponAttribute(data.ID, 3).Value[GlobalData.instance.WeaponIndex] * 0.001f;
+        ShootDamage = WeaponDataManager.instance.GetWeaponAttribute(data.ID, 1).Value[data.DamageLevel];
+        BulletCount = MaxBulletCount = WeaponDataManager.instance.GetWeaponAttribute(data.ID, 2).Value[data.BulletLevel];
+        LimitReloadTime = WeaponDataManager.instance.GetWeaponAttribute(data.ID, 3).Value[data.ReloadLevel] * 0.001f;
         shooting = false;
         reloading = false;
         ShootInterval = 0;
