@@ -166,8 +166,8 @@ public class GameHost
     }
 
     /// <summary>
-    /// The open UI, root by root: each active Button, Toggle, Slider and Text, then one line of
-    /// the 3D scene.
+    /// The open UI, root by root: each active Button, Toggle, Slider, Image and Text, then one line
+    /// of the 3D scene.
     /// </summary>
     public string Show()
     {
@@ -198,6 +198,7 @@ public class GameHost
             Toggle toggle = child.GetComponent<Toggle>();
             Slider slider = child.GetComponent<Slider>();
             Text text = child.GetComponent<Text>();
+            Image image = child.GetComponent<Image>();
             if (button != null)
             {
                 sb.AppendLine("  button " + child.name + (button.interactable ? "" : " (not interactable)"));
@@ -209,6 +210,10 @@ public class GameHost
             if (slider != null)
             {
                 sb.AppendLine("  slider " + child.name + " " + Num(slider.value) + " of " + Num(slider.maxValue));
+            }
+            if (image != null && button == null)
+            {
+                sb.AppendLine("  image " + child.name + (image.fillAmount < 1f ? " " + Num(image.fillAmount * 100f) + "%" : ""));
             }
             if (text != null && !string.IsNullOrEmpty(text.text))
             {

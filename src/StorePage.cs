@@ -108,6 +108,7 @@ public class StorePage : MonoBehaviour
             else
             {
                 StoreItems[i].Price.text = GameTimeManager.ConvertToString((int)timing);
+                StoreItems[i].BuyButton.interactable = timing <= 0;
             }
             StoreItems[i].ButtonName.text = data.ButtonName;
         }

@@ -168,6 +168,7 @@ public class UiManager : Singleton<UiManager>
             prefab.SetActive(true);
         }
         CurrentPage = PageRoot.Find(page.ToString());
+        PageList.Remove(CurrentPage);
         PageList.Add(CurrentPage);
     }
     #endregion

@@ -123,6 +123,17 @@ public static class Make
         return toggle;
     }
 
+    // Toggles that exclude each other, under a ToggleGroup on their common parent.
+    public static void Group(params Toggle[] toggles)
+    {
+        ToggleGroup group = toggles[0].transform.parent.gameObject.AddComponent<ToggleGroup>();
+        foreach (Toggle toggle in toggles)
+        {
+            toggle.group = group;
+            group.Toggles.Add(toggle);
+        }
+    }
+
     static void Place(GameObject go, Transform parent, bool active)
     {
         if (parent != null)

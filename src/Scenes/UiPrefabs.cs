@@ -102,6 +102,7 @@ public static class UiPrefabs
         row.Price = Make.Label(row.BuyPart.transform, "Price");
         row.FreePart = Make.Press(t, "FreePart", null, false);
         row.MaxPart = Make.Node(t, "MaxPart", false);
+        Make.Label(row.MaxPart, "Max", "MAX");
         Transform levels = Make.Node(t, "LevelItems");
         row.LevelItems = new List<Image>();
         for (int i = 0; i < 5; i++)
@@ -144,6 +145,7 @@ public static class UiPrefabs
         row.Upgrade = Make.Press(t, "Upgrade");
         row.Price = Make.Label(row.Upgrade.transform, "Price");
         row.MaxItem = Make.Node(t, "MaxItem", false);
+        Make.Label(row.MaxItem, "Max", "MAX");
         return row;
     }
 
@@ -187,6 +189,7 @@ public static class UiPrefabs
         ResultPage page = Make.Root<ResultPage>("ResultPage");
         Transform t = page.transform;
         page.NewRecord = Make.Node(t, "NewRecord", false);
+        Make.Label(page.NewRecord, "Label", "NEW RECORD");
         page.GameScore = Make.Label(t, "GameScore");
         page.BestScore = Make.Label(t, "BestScore");
         page.KillZombiesCount = Make.Label(t, "KillZombiesCount");
@@ -217,6 +220,7 @@ public static class UiPrefabs
         page.GameModelButtons = Make.Node(popup, "GameModelButtons");
         page.GravityModel = Make.Switch(page.GameModelButtons, "GravityModel", true);
         page.ButtonModel = Make.Switch(page.GameModelButtons, "ButtonModel", false);
+        Make.Group(page.GravityModel, page.ButtonModel);
         Make.Press(popup, "OnConfirmClick", page.OnConfirmClick);
         return page.gameObject;
     }
@@ -263,6 +267,7 @@ public static class UiPrefabs
         page.MusicToggle = Make.Switch(content, "MusicToggle", true);
         page.GravityModel = Make.Switch(content, "GravityModel", true);
         page.ButtonModel = Make.Switch(content, "ButtonModel", false);
+        Make.Group(page.GravityModel, page.ButtonModel);
         Make.Press(content, "OnContinueClick", page.OnContinueClick);
         Make.Press(content, "OnRestartClick", page.OnRestartClick);
         Make.Press(content, "OnExitClick", page.OnExitClick);

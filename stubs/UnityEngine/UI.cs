@@ -61,20 +61,35 @@ namespace UnityEngine.UI
 
         public ToggleEvent onValueChanged = new ToggleEvent();
 
+        // Toggles of one group: turning one on turns the others off; the last one on stays on.
+        public ToggleGroup group;
+
         // Setting it fires onValueChanged only when the value changes.
         public bool isOn
         {
             get => on;
             set
             {
-                if (on == value)
+                if (on == value || (!value && group != null && !group.allowSwitchOff && !group.Toggles.Exists(t => t != this && t.on)))
                 {
                     return;
                 }
                 on = value;
+                if (value && group != null)
+                {
+                    group.Toggles.FindAll(t => t != this).ForEach(t => t.isOn = false);
+                }
                 onValueChanged.Invoke(value);
             }
         }
+    }
+
+    public class ToggleGroup : MonoBehaviour
+    {
+        public bool allowSwitchOff;
+
+        // The stand-in keeps the group's toggles here; the content adds them.
+        public List<Toggle> Toggles = new List<Toggle>();
     }
 
     public class Slider : Selectable
