@@ -308,6 +308,7 @@ public class GlobalData : MonoBehaviour
         control_type = PlayerPrefs.GetInt("GAME_CONTROLTYPE", 0);
         // 荣誉等级变量
         honour_level = PlayerPrefs.GetInt("GAME_HONOURLEVEL", 1);
+        honour_experience = PlayerPrefs.GetInt("GAME_HONOUREXPERIENCE", 0);
         // 登陆天数变量
         logon_days = PlayerPrefs.GetInt("GAME_LOGONDYAS", 0);
         // 当前车辆变量
