@@ -83,6 +83,7 @@ public class ZombieInfo : MonoBehaviour
         Type = type;
         isAlive = true;
         isAttach = false;
+        isCheck = false;
         isRecovery = false;
         PullForce = 0;
         // Hp is restored before activation, so the health bar stays hidden until damage drops Hp
@@ -231,8 +232,7 @@ public class ZombieInfo : MonoBehaviour
             if(distance <= JumpDistance)
             {
                 int pos = -1;
-                // isCheck is never reset, so a zombie gets one try for a seat per lifetime; a
-                // second try gives pos -1 and ends the chase.
+                // Init resets isCheck, so a zombie gets one try for a seat each time it is spawned.
                 if(!isCheck)
                 {
                     pos = getAttachPosition();

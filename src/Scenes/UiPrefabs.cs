@@ -177,7 +177,7 @@ public static class UiPrefabs
         // 屏幕摇杆: its knob is the page's Stick as well
         page.ControlButtons = Make.Node(t, "ControlButtons", false);
         JoyStick joyStick = Make.Ui<JoyStick>(page.ControlButtons, "JoyStick");
-        joyStick.Stick = page.Stick = Make.Node(joyStick.transform, "Stick");
+        joyStick.Stick = page.Stick = Make.Picture(joyStick.transform, "Stick").transform;
 
         Make.Press(t, "OnMissionClick", page.OnMissionClick);
         Make.Press(t, "OnPauseClick", page.OnPauseClick);

@@ -103,7 +103,6 @@ namespace UnityEngine
                 AsyncOperation op = PendingLoad;
                 PendingLoad = null;
                 LoadScene(op.Scene);
-                op.progress = 1f;
                 op.isDone = true;
             }
             KeysDown.Clear();
@@ -473,7 +472,7 @@ namespace UnityEngine.SceneManagement
 
         public static AsyncOperation LoadSceneAsync(string sceneName)
         {
-            AsyncOperation op = new AsyncOperation(sceneName) { progress = 0.9f };
+            AsyncOperation op = new AsyncOperation(sceneName);
             Host.RequestLoad(op);
             return op;
         }
@@ -491,7 +490,11 @@ namespace UnityEngine
             Scene = scene;
         }
 
-        public float progress { get; internal set; }
+        private readonly int start = Time.frameCount;
+
+        // The scene loads in the background: progress rises 0.03 a frame up to 0.9, where it waits
+        // for allowSceneActivation; 1 once the scene is loaded.
+        public float progress => isDone ? 1f : Math.Min(0.9f, 0.03f * (Time.frameCount - start + 1));
 
         public bool isDone { get; internal set; }
 
