@@ -1,5 +1,4 @@
 // Stand-in for the Unity engine: Component, Behaviour, MonoBehaviour and the coroutine types.
-using System;
 using System.Collections;
 
 namespace UnityEngine
@@ -13,7 +12,6 @@ namespace UnityEngine
         public string tag
         {
             get => gameObject.tag;
-            set => gameObject.tag = value;
         }
 
         public override string name
@@ -24,15 +22,7 @@ namespace UnityEngine
 
         internal override bool IsAlive => !Destroyed && gameObject is not null && !gameObject.Destroyed;
 
-        public bool CompareTag(string tag) => gameObject.tag == tag;
-
         public T GetComponent<T>() => gameObject.GetComponent<T>();
-
-        public Component GetComponent(Type type) => gameObject.GetComponent(type);
-
-        public T[] GetComponents<T>() => gameObject.GetComponents<T>();
-
-        public T GetComponentInChildren<T>(bool includeInactive = false) => gameObject.GetComponentInChildren<T>(includeInactive);
     }
 
     public class Behaviour : Component
@@ -42,28 +32,7 @@ namespace UnityEngine
         public bool enabled
         {
             get => isEnabled;
-            set
-            {
-                if (isEnabled == value)
-                {
-                    return;
-                }
-                isEnabled = value;
-                if (this is MonoBehaviour mb && gameObject.Live && mb.Awoken && gameObject.activeInHierarchy)
-                {
-                    if (value)
-                    {
-                        Host.WakeBehaviour(mb);
-                    }
-                    else
-                    {
-                        Host.DisableBehaviour(mb);
-                    }
-                }
-            }
         }
-
-        public bool isActiveAndEnabled => isEnabled && gameObject.activeInHierarchy;
     }
 
     public class MonoBehaviour : Behaviour
@@ -73,21 +42,6 @@ namespace UnityEngine
         internal bool Started;
 
         public Coroutine StartCoroutine(IEnumerator routine) => Host.StartCoroutine(this, routine);
-
-        public void StopCoroutine(Coroutine routine)
-        {
-            if (routine is not null)
-            {
-                routine.Done = true;
-            }
-        }
-
-        public void StopCoroutine(IEnumerator routine)
-        {
-            Host.Coroutines.FindAll(c => ReferenceEquals(c.Owner, this) && c.Routine == routine).ForEach(c => c.Done = true);
-        }
-
-        public void StopAllCoroutines() => Host.StopCoroutines(this);
     }
 
     public class YieldInstruction

@@ -37,12 +37,10 @@ namespace UnityEngine.EventSystems
 
         public Vector2 position { get; set; }
         public Vector2 pressPosition { get; set; }
-        public Vector2 delta { get; set; }
     }
 
     public struct RaycastResult
     {
-        public GameObject gameObject { get; set; }
     }
 
     public interface IEventSystemHandler

@@ -13,10 +13,6 @@ namespace UnityEngine
         internal string PrefabPath;  // set on the root of a prefab asset
         private bool active = true;
 
-        public GameObject() : this("New Game Object")
-        {
-        }
-
         public GameObject(string name) : this(name, Type.EmptyTypes)
         {
         }
@@ -95,16 +91,5 @@ namespace UnityEngine
         public Component GetComponent(Type type) => Components.FirstOrDefault(type.IsInstanceOfType);
 
         public T[] GetComponents<T>() => Components.OfType<T>().ToArray();
-
-        // Depth first, this object first; only active objects unless includeInactive.
-        public T GetComponentInChildren<T>(bool includeInactive = false)
-        {
-            T found = includeInactive || activeInHierarchy ? GetComponent<T>() : default;
-            foreach (Transform child in transform.Children)
-            {
-                found = found != null ? found : child.gameObject.GetComponentInChildren<T>(includeInactive);
-            }
-            return found;
-        }
     }
 }

@@ -513,16 +513,6 @@ namespace UnityEngine
                 .FirstOrDefault(File.Exists);
             return file is null ? null : new TextAsset(File.ReadAllText(file)) { name = Path.GetFileName(path) };
         }
-
-        public static T Load<T>(string path) where T : Object
-        {
-            Object o = Load(path);
-            if (o is GameObject go && typeof(Component).IsAssignableFrom(typeof(T)))
-            {
-                return go.GetComponent(typeof(T)) as T;
-            }
-            return o as T;
-        }
     }
 
     public class TextAsset : Object

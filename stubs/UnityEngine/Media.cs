@@ -12,12 +12,8 @@ namespace UnityEngine
     public class AudioSource : Behaviour
     {
         public AudioClip clip;
-        public float volume = 1f;
         public bool loop;
-        public bool mute;
         public bool playOnAwake = true;
-
-        private bool paused;
 
         // True after Play until Pause or Stop.
         public bool isPlaying { get; private set; }
@@ -25,28 +21,16 @@ namespace UnityEngine
         public void Play()
         {
             isPlaying = true;
-            paused = false;
         }
 
         public void Pause()
         {
-            paused = isPlaying;
             isPlaying = false;
-        }
-
-        public void UnPause()
-        {
-            if (paused)
-            {
-                isPlaying = true;
-                paused = false;
-            }
         }
 
         public void Stop()
         {
             isPlaying = false;
-            paused = false;
         }
     }
 
@@ -65,11 +49,6 @@ namespace UnityEngine
         }
 
         public void Stop()
-        {
-            isPlaying = false;
-        }
-
-        public void Stop(bool withChildren)
         {
             isPlaying = false;
         }

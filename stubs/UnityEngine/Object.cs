@@ -45,11 +45,7 @@ namespace UnityEngine
 
         public static Object Instantiate(Object original) => Host.Copy(original, null);
 
-        public static Object Instantiate(Object original, Transform parent) => Host.Copy(original, parent);
-
         public static T Instantiate<T>(T original) where T : Object => (T)Host.Copy(original, null);
-
-        public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Host.Copy(original, parent);
 
         public static void Destroy(Object obj)
         {

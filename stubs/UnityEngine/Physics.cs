@@ -10,23 +10,12 @@ namespace UnityEngine
     public enum RigidbodyConstraints
     {
         None = 0,
-        FreezePositionX = 2,
-        FreezePositionY = 4,
-        FreezePositionZ = 8,
-        FreezeRotationX = 16,
-        FreezeRotationY = 32,
-        FreezeRotationZ = 64,
-        FreezePosition = 14,
-        FreezeRotation = 112,
-        FreezeAll = 126
+        FreezeRotationY = 32
     }
 
     public enum ForceMode
     {
-        Force = 0,
-        Acceleration = 5,
-        Impulse = 1,
-        VelocityChange = 2
+        Force = 0
     }
 
     public class Rigidbody : Component
@@ -39,16 +28,10 @@ namespace UnityEngine
 
         public bool useGravity { get; set; } = true;
 
-        public Vector3 velocity { get; set; }
-
         public Vector3 position
         {
             get => transform.position;
             set => transform.position = value;
-        }
-
-        public void AddForce(Vector3 force, ForceMode mode = ForceMode.Force)
-        {
         }
 
         public void AddForceAtPosition(Vector3 force, Vector3 position, ForceMode mode = ForceMode.Force)
@@ -66,7 +49,7 @@ namespace UnityEngine
 
         public bool isTrigger { get; set; }
 
-        public bool enabled { get; set; } = true;
+        public bool enabled { get; } = true;
 
         public Rigidbody attachedRigidbody => FindBody(transform);
 
@@ -159,8 +142,6 @@ namespace UnityEngine
         public Collider collider { get; }
 
         public GameObject gameObject => collider.gameObject;
-
-        public Transform transform => collider.transform;
     }
 
     public class Camera : Behaviour

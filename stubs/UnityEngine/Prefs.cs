@@ -44,20 +44,6 @@ namespace UnityEngine
 
         public static void SetString(string key, string value) => Set(key, "s" + value);
 
-        public static bool HasKey(string key) => Values.ContainsKey(key);
-
-        public static void DeleteKey(string key)
-        {
-            Values.Remove(key);
-            Save();
-        }
-
-        public static void DeleteAll()
-        {
-            Values.Clear();
-            Save();
-        }
-
         private static string Get(string key, char kind) => Values.TryGetValue(key, out string v) && v[0] == kind ? v.Substring(1) : null;
 
         private static void Set(string key, string value)
@@ -90,12 +76,6 @@ namespace UnityEngine
 
         public static float deltaTime { get; private set; } = 0.02f;
 
-        public static float fixedDeltaTime => 0.02f;
-
-        public static float unscaledDeltaTime => 0.02f;
-
-        public static float time => (float)Now;
-
         public static int frameCount { get; private set; }
 
         internal static void Advance()
@@ -117,23 +97,16 @@ namespace UnityEngine
     public static class Screen
     {
         public static int sleepTimeout { get; set; } = SleepTimeout.SystemSetting;
-
-        public static int width => 1920;
-
-        public static int height => 1080;
     }
 
     public static class SleepTimeout
     {
-        public const int NeverSleep = -1;
         public const int SystemSetting = -2;
     }
 
     public static class Debug
     {
         public static void Log(object message) => Host.WriteLog(Text(message));
-
-        public static void LogWarning(object message) => Host.WriteLog("Warning: " + Text(message));
 
         public static void LogError(object message) => Host.WriteLog("Error: " + Text(message));
 
@@ -155,8 +128,6 @@ namespace UnityEngine
 
     public struct Touch
     {
-        public int fingerId { get; set; }
-
         public Vector2 position { get; set; }
 
         public Vector2 deltaPosition { get; set; }
@@ -168,14 +139,11 @@ namespace UnityEngine
     {
         Began,
         Moved,
-        Stationary,
-        Ended,
-        Canceled
+        Ended
     }
 
     public enum KeyCode
     {
-        None = 0,
         Escape = 27
     }
 

@@ -85,12 +85,6 @@ namespace UnityEngine
 
         public Vector3 lossyScale => parentTransform is null ? localScl : Vector3.Scale(parentTransform.lossyScale, localScl);
 
-        public Vector3 forward => rotation * Vector3.forward;
-
-        public Vector3 right => rotation * Vector3.right;
-
-        public Vector3 up => rotation * Vector3.up;
-
         public Vector3 TransformPoint(Vector3 point)
         {
             Vector3 p = localPos + localRot * Vector3.Scale(localScl, point);
@@ -184,7 +178,5 @@ namespace UnityEngine
         public Vector2 offsetMax { get; set; }
 
         public Vector2 sizeDelta { get; set; }
-
-        public Vector2 anchoredPosition { get; set; }
     }
 }

@@ -104,16 +104,6 @@ namespace UnityEngine.UI
 
         public SliderEvent onValueChanged = new SliderEvent();
 
-        public float minValue
-        {
-            get => min;
-            set
-            {
-                min = value;
-                Set(current);
-            }
-        }
-
         public float maxValue
         {
             get => max;
