@@ -314,6 +314,16 @@ public class UiManager : Singleton<UiManager>
                 CurrentSecondaryInterface.GetComponent<PausePage>().OnContinueClick();
                 return;
             }
+            if (CurrentSecondaryInterface.name == "MissionInGame")
+            {
+                CurrentSecondaryInterface.GetComponent<MissionInGame>().ClosePage();
+                return;
+            }
+            if (CurrentSecondaryInterface.name == "MissionPage")
+            {
+                CurrentSecondaryInterface.GetComponent<MissionPage>().Close();
+                return;
+            }
             CurrentSecondaryInterface.gameObject.SetActive(false);
             CurrentSecondaryInterface = null;
         }

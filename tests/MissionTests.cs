@@ -180,4 +180,25 @@ public class MissionTests : GameTest
         Restart();
         Assert.Equal((500, 1, "0_0,0_0,0_0"), (GlobalData.instance.GameGold, GlobalData.instance.HonourExperience, Progress()));
     }
+
+    [Fact]
+    public void BackClosesTheRunsMissionPanelAndTheMissionPageThroughTheirOwnHandlers()
+    {
+        ToRun();
+        Click("OnMissionClick");
+        Game.Back();
+        float z = Run.Car.transform.position.z;
+        Game.Wait(1);
+        Assert.True(Run.Car.transform.position.z > z + 10);
+        Assert.DoesNotContain("ClosePage", Screen);
+        Assert.DoesNotContain("OnContinueClick", Screen);
+        Click("OnPauseClick");
+        Click("OnExitClick");
+        Game.Wait(4);
+        Click("OnMissionClick");
+        Assert.DoesNotContain("button BackButton", Screen);
+        Game.Back();
+        Assert.DoesNotContain("button Close", Screen);
+        Assert.Contains("button BackButton", Screen);
+    }
 }
