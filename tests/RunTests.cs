@@ -118,6 +118,22 @@ public class RunTests : GameTest
     }
 
     [Fact]
+    public void TheRoadEdgesKeepTheCarOnTheRoadWhileItDrivesOn()
+    {
+        StartRun();
+        Car.HP = Car.MaxHp = 100000;
+        foreach (float tilt in new[] { 0.5f, -0.5f })
+        {
+            Game.Tilt(tilt);
+            Game.Wait(20f);
+            float z = Car.transform.position.z;
+            Game.Wait(1f);
+            Assert.InRange(Car.transform.position.x * tilt * 2f, 4f, 4.5f);
+            Assert.True(Car.transform.position.z > z + 5f);
+        }
+    }
+
+    [Fact]
     public void ZombiesSpawnAheadClingToTheCarAndDieUnderIt()
     {
         StartRun();

@@ -155,6 +155,12 @@ public static class GameScenes
         manager.BGM = Make.Audio(Make.Thing("BGM", t), "GameBGM");
         manager.BGM.loop = true;
         manager.SmoothTime = 5f;
+        // 路边: the road's two edges, static walls with inner faces at x -5.5 and 5.5, beside the
+        // spawn lanes and long enough for any run
+        foreach (float x in new[] { -6f, 6f })
+        {
+            Make.Box(Make.Thing("RoadEdge", t, new Vector3(x, 0f, 0f)).gameObject, new Vector3(1f, 4f, 2000000f), new Vector3(0f, 2f, 0f), false);
+        }
     }
 
     #endregion

@@ -1,5 +1,7 @@
 // Stand-in for the Unity engine: plain physics (bodies keep their settings, forces are not simulated;
-// boxes that newly overlap get OnTriggerEnter or OnCollisionEnter) and Camera.
+// boxes that newly overlap get OnTriggerEnter or OnCollisionEnter; a body that is not kinematic is
+// moved back out of a static non-trigger collider along the axis of least overlap, as the engine's
+// solver separates them) and Camera.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -82,6 +84,14 @@ namespace UnityEngine
                     {
                         entered.Add((a, b));
                     }
+                    if (Pushes(a, b))
+                    {
+                        boxes[i] = Separate(a, boxes[i], boxes[j]);
+                    }
+                    else if (Pushes(b, a))
+                    {
+                        boxes[j] = Separate(b, boxes[j], boxes[i]);
+                    }
                 }
             }
             overlaps = now;
@@ -106,6 +116,38 @@ namespace UnityEngine
         {
             Rigidbody body = a.attachedRigidbody;
             return body is not null && ReferenceEquals(body, b.attachedRigidbody);
+        }
+
+        // A non-trigger collider on a body that is not kinematic, against a static non-trigger one.
+        private static bool Pushes(Collider moving, Collider other)
+        {
+            Rigidbody body = moving.attachedRigidbody;
+            return !moving.isTrigger && !other.isTrigger && body is not null && !body.isKinematic && other.attachedRigidbody is null;
+        }
+
+        // Moves the body out along the axis of least overlap, away from the other box's middle.
+        private static (Vector3 Min, Vector3 Max) Separate(Collider moving, (Vector3 Min, Vector3 Max) a, (Vector3 Min, Vector3 Max) b)
+        {
+            Vector3 depth = new Vector3(
+                Math.Min(a.Max.x, b.Max.x) - Math.Max(a.Min.x, b.Min.x),
+                Math.Min(a.Max.y, b.Max.y) - Math.Max(a.Min.y, b.Min.y),
+                Math.Min(a.Max.z, b.Max.z) - Math.Max(a.Min.z, b.Min.z));
+            Vector3 away = a.Min + a.Max - b.Min - b.Max;
+            Vector3 push;
+            if (depth.x <= depth.y && depth.x <= depth.z)
+            {
+                push = new Vector3(away.x < 0f ? -depth.x : depth.x, 0f, 0f);
+            }
+            else if (depth.y <= depth.z)
+            {
+                push = new Vector3(0f, away.y < 0f ? -depth.y : depth.y, 0f);
+            }
+            else
+            {
+                push = new Vector3(0f, 0f, away.z < 0f ? -depth.z : depth.z);
+            }
+            moving.attachedRigidbody.position += push;
+            return moving.Box();
         }
 
         private static bool Overlap((Vector3 Min, Vector3 Max) a, (Vector3 Min, Vector3 Max) b)
