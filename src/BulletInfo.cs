@@ -42,9 +42,8 @@ public class BulletInfo : MonoBehaviour
         gameObject.SetActive(true);
         target = GameSceneManager.instance.TargetZombie.transform;
         if (Type == 1){
-            // Type 1 aims by the angle between the two position vectors, not by the direction from
-            // bullet to target.
-            transform.rotation = Quaternion.Euler(new Vector3(0, Vector3.Angle(transform.position, target.position), 0));
+            // Type 1 turns once to face the target on the level plane, then flies straight on.
+            transform.LookAt(new Vector3(target.position.x, transform.position.y, target.position.z));
         }
     }
     /// <summary>
@@ -77,7 +76,7 @@ public class BulletInfo : MonoBehaviour
             }
             // Bullets more than 70 units from the target are recycled, which bounds how long a
             // miss stays active.
-            if (Vector3.Distance(transform.position, target.position) > 70){
+            if (target != null && Vector3.Distance(transform.position, target.position) > 70){
                 Recovery();
             }
         }

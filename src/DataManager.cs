@@ -27,9 +27,8 @@ public static class DataManager
     public static void SaveData<T>(string name, T obj)
     {
 
-        // FileMode.Create truncates any existing file. The stream is not closed if Serialize
-        // throws.
-        Stream stream = new FileStream(path + name + ".bin", FileMode.Create, FileAccess.Write, FileShare.ReadWrite);
+        // FileMode.Create truncates any existing file.
+        using Stream stream = new FileStream(path + name + ".bin", FileMode.Create, FileAccess.Write, FileShare.ReadWrite);
         BinaryFormatter bf = new BinaryFormatter();
         bf.Serialize(stream, obj);
         stream.Close();
@@ -37,7 +36,7 @@ public static class DataManager
     public static T ReadData<T>(string name)
     {
         // Throws if the file is missing; callers must check existence or catch.
-        Stream stream = new FileStream(path + name + ".bin", FileMode.Open, FileAccess.Read, FileShare.Read);
+        using Stream stream = new FileStream(path + name + ".bin", FileMode.Open, FileAccess.Read, FileShare.Read);
         BinaryFormatter bf = new BinaryFormatter();
         T obj = (T)bf.Deserialize(stream);
         stream.Close();
@@ -84,9 +83,9 @@ public static class DataManager
                         }
                         else
                         {
-                            // Convert.ChangeType uses the current culture, which affects decimal
-                            // text such as "1.5".
-                            fs[i].SetValue(t, Convert.ChangeType(son.Attribute(fs[i].Name), fs[i].FieldType));
+                            // The invariant culture reads decimal text such as "1.5" the same on
+                            // every device.
+                            fs[i].SetValue(t, Convert.ChangeType(son.Attribute(fs[i].Name), fs[i].FieldType, System.Globalization.CultureInfo.InvariantCulture));
                         }
                     }
                 }

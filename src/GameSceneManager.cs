@@ -65,7 +65,7 @@ public class GameSceneManager : MonoBehaviour
     // 场景中的障碍物
     public List<ObstacleInfo> ObstacleInScene = new List<ObstacleInfo>();
     // 动态的连续击杀时间(这个数值会动态变化)
-    [HideInInspector]
+    [field: HideInInspector]
     public float ComboTime { get; private set; }
     /// <summary>
     /// Awake runs before OnEnable on the same object, so the car and weapon exist by the time
@@ -558,9 +558,8 @@ public class GameSceneManager : MonoBehaviour
                 if (Weapon.ShootDamage > 5)
                 {
                     // Damage drops by 5% of the starting damage (truncated) plus 5 at each
-                    // checkpoint, e.g. 10 for a base of 100; once it is at or below 5 it is set to
-                    // 5.
-                    Weapon.ShootDamage -= (int)(BasicWeaponHp * 0.05f) + 5;
+                    // checkpoint, e.g. 10 for a base of 100, but never below 5.
+                    Weapon.ShootDamage = Mathf.Max(5, Weapon.ShootDamage - ((int)(BasicWeaponHp * 0.05f) + 5));
                 }
                 else
                 {

@@ -51,6 +51,11 @@ public class LoadingPage : MonoBehaviour
         while (op.progress < 0.9f)
         {
             toProgress = (int)(op.progress * 100);
+            // With nothing new to show, wait a frame for the load to move on.
+            if (displayProgress >= toProgress)
+            {
+                yield return new WaitForEndOfFrame();
+            }
             // The display climbs 1% per frame toward the real progress, so the bar never jumps.
             while (displayProgress < toProgress)
             {

@@ -66,9 +66,11 @@ public class LogonRewardPage : MonoBehaviour
 
             if (LogonDataManager.instance.GameLogonDatas[i].Type == 0)
             {
-                // DoubleCollect is set on every pass, so its final state follows the last day in
-                // the list, not today's.
-                DoubleCollect.gameObject.SetActive(true);
+                // DoubleCollect follows today's entry (LogonDays - 1), the one the double reward pays.
+                if (i == GlobalData.instance.LogonDays - 1)
+                {
+                    DoubleCollect.gameObject.SetActive(true);
+                }
                 LogonItems[i].Rewards.gameObject.SetActive(true);
                 LogonItems[i].Describe.gameObject.SetActive(false);
                 LogonItems[i].Golds.text = LogonDataManager.instance.GameLogonDatas[i].Golds.ToString();
@@ -79,7 +81,10 @@ public class LogonRewardPage : MonoBehaviour
                 LogonItems[i].Rewards.gameObject.SetActive(false);
                 LogonItems[i].Describe.gameObject.SetActive(true);
                 LogonItems[i].Describe.text = "OFF-ROAD\nGENERALS";
-                DoubleCollect.gameObject.SetActive(false);
+                if (i == GlobalData.instance.LogonDays - 1)
+                {
+                    DoubleCollect.gameObject.SetActive(false);
+                }
             }
 
             if (LogonDataManager.instance.GameLogonDatas[i].isCollected)

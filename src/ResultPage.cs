@@ -22,10 +22,6 @@ public class ResultPage : MonoBehaviour
     private float addZombieGold = 0;
     private float addRunningGold = 0;
     private float addCheckPointGold = 0;
-    /// <summary>
-    /// Unlike the other counters this one is not reset in OnEnable, so a second showing starts the
-    /// total from its previous value.
-    /// </summary>
     private float addTotalGold = 0;
 
     void OnEnable()
@@ -42,6 +38,7 @@ public class ResultPage : MonoBehaviour
         addZombieGold = 0;
         addRunningGold = 0;
         addCheckPointGold = 0;
+        addTotalGold = 0;
 
         //比较分数是否创造最高分纪录
         int totalScore = GlobalData.instance.ScoreByKillZombie + GlobalData.instance.ScoreByRunning;

@@ -83,7 +83,7 @@ public class WeaponInfo : MonoBehaviour
     {
         // Out of range the interval timer is frozen, so the first shot once in range may still
         // wait.
-        if (Vector3.Distance(GameSceneManager.instance.Car.transform.position, GameSceneManager.instance.TargetZombie.transform.position) <= MaxShootDistance)
+        if (GameSceneManager.instance.TargetZombie != null && Vector3.Distance(GameSceneManager.instance.Car.transform.position, GameSceneManager.instance.TargetZombie.transform.position) <= MaxShootDistance)
         {
             if (ShootInterval > 0)
             {

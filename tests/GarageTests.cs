@@ -75,6 +75,7 @@ public class GarageTests : GameTest
         Restart();
         ToGarage();
         Assert.Equal(2, Data.LogonDays);
+        Assert.DoesNotContain("button DoubleCollect", Screen);
         Click("CollectButton");
         Assert.Contains("Get New Car : BULLDOG", Screen);
         Assert.True(CarDataManager.instance.GetCarData(2).isBuy);

@@ -205,6 +205,18 @@ public class RunTests : GameTest
         Assert.Contains("text BulletCount: Reloading", Screen);
         Game.Wait(0.2f);
         Assert.Contains("text BulletCount: 20/20", Screen);
+        // A scatter bullet (type 1) turns once to face the target and flies straight at it.
+        Run.Weapon.Bullets.ForEach(b => b.Type = 1);
+        BulletInfo bullet = Run.Weapon.Bullets[0];
+        Run.TargetZombie = Spawn(ZombieEnum.Default, 20f, 20f);
+        Click("ShootButton");
+        for (int i = 0; i < 20 && Run.Weapon.BulletCount == 20; i++)
+        {
+            Game.Wait(0.02f);
+        }
+        Vector3 toTarget = Run.TargetZombie.transform.position - bullet.transform.position;
+        Assert.True(bullet.gameObject.activeSelf);
+        Assert.True(Vector3.Angle(bullet.transform.rotation * Vector3.forward, new Vector3(toTarget.x, 0f, toTarget.z)) < 1f);
     }
 
     [Fact]
@@ -421,6 +433,7 @@ public class RunTests : GameTest
     [Theory]
     [InlineData(1, 38, 46f, 14)]
     [InlineData(2, 36, 52f, 8)]
+    [InlineData(3, 34, 58f, 5)]
     [InlineData(16, 10, 120f, 5)]
     public void CheckpointsStepTheDifficultyDownToTheFloors(int checkpoints, int key, float speed, int damage)
     {
