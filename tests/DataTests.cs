@@ -1,5 +1,5 @@
-// Issue 3: the config data, DataManager's save files, the car and gun progress and the mission
-// rules, through the first commit's code.
+// The config data, DataManager's save files, the car and gun progress and the mission
+// rules.
 using System;
 using System.Collections.Generic;
 using System.IO;

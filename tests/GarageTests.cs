@@ -1,4 +1,4 @@
-// Issue 5: the garage. Start page, settings, login rewards, cars, upgrades, the garage view, free
+// The garage. Start page, settings, login rewards, cars, upgrades, the garage view, free
 // diamonds, share, more games and the back key, then the rules they rest on.
 using UnityEngine;
 using Xunit;

@@ -1,4 +1,4 @@
-// Issue 8: missions in runs (progress, tip, panel), their saving and daily reset, the garage's
+// Missions in runs (progress, tip, panel), their saving and daily reset, the garage's
 // mission tip and the mission page (Receive, Skip, Close).
 using UnityEngine;
 using Xunit;

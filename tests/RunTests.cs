@@ -1,4 +1,4 @@
-// Issue 9: the run in GameScene with its real managers: start, driving, zombies, shooting,
+// The run in GameScene with its real managers: start, driving, zombies, shooting,
 // obstacles, checkpoints, the HUD, pause, game over and revive, the result page and what is kept
 // after a restart; then the rules they rest on.
 using System.Linq;

@@ -1,4 +1,4 @@
-// Issue 4: the start, from the launch to the start page and the garage, and every secondary
+// The start, from the launch to the start page and the garage, and every secondary
 // page and popup opening from its button and closing again.
 using Xunit;
 

@@ -1,4 +1,4 @@
-// Issue 7: the top bar, the store (free gift and its cooldown, paid packs through billing), the
+// The top bar, the store (free gift and its cooldown, paid packs through billing), the
 // lack-of-money, reward, new-record and message popups, and failed rewarded ads.
 using System;
 using UnityEngine;

@@ -1,4 +1,4 @@
-// Issue 6: the weapon page (open, browse, buy, install, upgrade, free diamonds, back), the
+// The weapon page (open, browse, buy, install, upgrade, free diamonds, back), the
 // gun's save string and a run's gun following its levels.
 using UnityEngine;
 using Xunit;
