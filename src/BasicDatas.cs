@@ -7,7 +7,7 @@ public class BasicDatas
     //签到系统时间 时间
     public const string MissionLastRefreshTime = "MISSION_LAST_REFRESH_TIME";
     //签到系统完成情况 isSigned=[...,...,...,...]
-    public const string IsRewardMissionReceieved = "IS_REWARD_MISSION_RECEIEVED";
+    public const string IsRewardMissionReceived = "IS_REWARD_MISSION_RECEIEVED";
     //商城免费时间 天数
     public const string StoreLastFreeDay = "STORE_LAST_FREE_DAY";
     //商城免费时间 时间
@@ -17,7 +17,7 @@ public class BasicDatas
     //签到系统json数据
     public const string LogonSaveData = "GAME_LOGON_SAVE_DATA";
     //上一次签到日期
-    public const string LastLogonData = "LAST_LOGON_DATE";
+    public const string LastLogonDate = "LAST_LOGON_DATE";
     //汽车改装json数据
     public const string CarSaveData = "CAR_SAVE_DATA";
     //枪械改装json数据

@@ -5,7 +5,7 @@ public class BulletInfo : MonoBehaviour
     public float speed = 250;
     public AudioSource BullteAudio;
 
-    Rigidbody bullte;
+    Rigidbody bullet;
     Transform target;
 
     /// <summary>
@@ -15,7 +15,7 @@ public class BulletInfo : MonoBehaviour
     public int Type;
 
     void Awake(){
-        bullte = GetComponent<Rigidbody>();
+        bullet = GetComponent<Rigidbody>();
         target = null;
     }
 
@@ -63,16 +63,16 @@ public class BulletInfo : MonoBehaviour
                 if (Type == 0){
                     // Homing bullets fly at height 1 towards the target's x and z and turn to face
                     // it on the same plane.
-                    bullte.position = Vector3.MoveTowards(bullte.position, new Vector3(target.position.x, 1, target.position.z), Time.deltaTime * speed);
-                    bullte.transform.LookAt(new Vector3(target.position.x, bullte.transform.position.y, target.position.z));
+                    bullet.position = Vector3.MoveTowards(bullet.position, new Vector3(target.position.x, 1, target.position.z), Time.deltaTime * speed);
+                    bullet.transform.LookAt(new Vector3(target.position.x, bullet.transform.position.y, target.position.z));
                 }
                 else if (Type == 1){
-                    bullte.transform.Translate(Vector3.forward * Time.deltaTime * speed, Space.Self);
+                    bullet.transform.Translate(Vector3.forward * Time.deltaTime * speed, Space.Self);
                 }
             }
             else{
                 // With no target the bullet is held at the gun's BulletRoot.
-                bullte.position = GameSceneManager.instance.Weapon.BulletRoot.position;
+                bullet.position = GameSceneManager.instance.Weapon.BulletRoot.position;
             }
             // Bullets more than 70 units from the target are recycled, which bounds how long a
             // miss stays active.

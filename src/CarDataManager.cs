@@ -88,7 +88,7 @@ public class CarDataManager : MonoBehaviour
     /// <summary>
     /// 提升汽车属性
     /// </summary>
-    public void AttributeUpgrde(int id, int type)
+    public void AttributeUpgrade(int id, int type)
     {
         // Types are 1 armor, 2 operate and 3 weight; any other type changes nothing but still
         // saves.

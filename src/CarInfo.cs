@@ -155,13 +155,13 @@ public class CarInfo : MonoBehaviour
     {
         if (other.tag == "Zombie")
         {
-            ZombieInfo zip = other.GetComponent<ZombieInfo>();
+            ZombieInfo zombie = other.GetComponent<ZombieInfo>();
             // Only live, unattached zombies slow the car by 6.4 and count towards the combo;
             // attached ones are ignored.
-            if (zip.isAlive && !zip.isAttach)
+            if (zombie.isAlive && !zombie.isAttach)
             {
                 m_speed.z -= 6.4f;
-                zip.HitByCar();
+                zombie.HitByCar();
                 GameSceneManager.instance.SetComboKill();
             }
         }
@@ -172,14 +172,14 @@ public class CarInfo : MonoBehaviour
         //只有重力感应的时候
         if (GlobalData.instance.ControlType == 0)
         {
-            Vector3 nAcceleretion = Input.acceleration;
+            Vector3 acceleration = Input.acceleration;
             // Tilt dead zone shrinks as sensitivity rises: sensitivity 0.5 gives a threshold of
             // 0.05, and 1 removes it.
-            if (nAcceleretion.x > 0.1f - GlobalData.instance.GameSensibility * 0.1f)
+            if (acceleration.x > 0.1f - GlobalData.instance.GameSensibility * 0.1f)
             {
                 TurningRight();
             }
-            else if (nAcceleretion.x < -(0.1f - GlobalData.instance.GameSensibility * 0.1f))
+            else if (acceleration.x < -(0.1f - GlobalData.instance.GameSensibility * 0.1f))
             {
                 TurningLeft();
             }else

@@ -86,7 +86,7 @@ public class DisplayManager : MonoBehaviour
     /// <summary>
     /// 交换展示车辆
     /// </summary>
-    public void ExchangeTarget(int tag)
+    public void ExchangeTarget(int weaponIndex)
     {
         for (int i = 0; i < DisplayCars.Count; i++)
         {
@@ -103,8 +103,8 @@ public class DisplayManager : MonoBehaviour
         }
         for(int i = 0; i < DisplayWeapons.Count; i++)
         {
-            // tag is the index of the weapon to show; every other weapon is hidden.
-            if(i == tag)
+            // weaponIndex is the weapon to show; every other weapon is hidden.
+            if(i == weaponIndex)
             {
                 DisplayWeapons[i].transform.position = DisplayCars[GlobalData.instance.CarIndex].transform.Find("WeaponPosition").position;
                 DisplayWeapons[i].SetActive(true);

@@ -51,7 +51,7 @@ public class GameSceneManager : MonoBehaviour
     // 基本的车速设置(这个数值会动态变化)
     private float BasicCarSpeed;
     // 基本的武器伤害设置
-    private float BasicWeaponHp;
+    private float BasicWeaponDamage;
     // 动态的连续击杀数
     private int ComboKills;
     // 连击的时间间隔
@@ -117,7 +117,7 @@ public class GameSceneManager : MonoBehaviour
         // 将小车的当前速度赋予基本速度
         BasicCarSpeed = Car.MaxSpeed;
         // 将武器的当前伤害赋予基本伤害
-        BasicWeaponHp = Weapon.ShootDamage;
+        BasicWeaponDamage = Weapon.ShootDamage;
         // 目标僵尸置空
         TargetZombie = null;
         // 创建僵尸
@@ -559,7 +559,7 @@ public class GameSceneManager : MonoBehaviour
                 {
                     // Damage drops by 5% of the starting damage (truncated) plus 5 at each
                     // checkpoint, e.g. 10 for a base of 100, but never below 5.
-                    Weapon.ShootDamage = Mathf.Max(5, Weapon.ShootDamage - ((int)(BasicWeaponHp * 0.05f) + 5));
+                    Weapon.ShootDamage = Mathf.Max(5, Weapon.ShootDamage - ((int)(BasicWeaponDamage * 0.05f) + 5));
                 }
                 else
                 {

@@ -41,7 +41,7 @@ public static class GameTimeManager
     /// <summary>
     /// "HH:mm:ss" to seconds since midnight, e.g. "01:02:03" gives 3723.
     /// </summary>
-    public static int ConvertToSceond(string time)
+    public static int ConvertToSecond(string time)
     {
         string[] parts = time.Split(':');
         return int.Parse(parts[0]) * 3600 + int.Parse(parts[1]) * 60 + int.Parse(parts[2]);

@@ -100,7 +100,7 @@ public class InGamePage : MonoBehaviour
     /// Rises from y = -400 to -330, holds for 2 s, then drops back. Calling it again resets the
     /// position while older tweens may still be running.
     /// </summary>
-    public void ShowMissitonTip(string tip)
+    public void ShowMissionTip(string tip)
     {
         MissionMessage.gameObject.SetActive(true);
         MissionMessage.Find("Text").GetComponent<Text>().text = tip;

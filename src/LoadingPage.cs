@@ -82,10 +82,10 @@ public class LoadingPage : MonoBehaviour
         Singleton<UiManager>.Instance.ShowPage(NextPage);
     }
 
-    void SetLoadProgress(int dt)
+    void SetLoadProgress(int progress)
     {
-        LoadingSlider.value = dt * 0.01f;
+        LoadingSlider.value = progress * 0.01f;
 
-        LoadingValue.text = dt + "%";
+        LoadingValue.text = progress + "%";
     }
 }

@@ -42,11 +42,11 @@ public class LogonRewardPage : MonoBehaviour
             go.transform.localPosition = Vector3.zero;
             go.transform.localScale = Vector3.one;
 
-            LogonRewardItem lonItem = go.GetComponent<LogonRewardItem>();
+            LogonRewardItem logonItem = go.GetComponent<LogonRewardItem>();
 
-            lonItem.CollectButton.onClick.AddListener(() => OnCollectClick(id));
+            logonItem.CollectButton.onClick.AddListener(() => OnCollectClick(id));
 
-            LogonItems.Add(lonItem);
+            LogonItems.Add(logonItem);
         }
     }
 

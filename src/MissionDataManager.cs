@@ -82,7 +82,7 @@ public class MissionDataManager : MonoBehaviour
                 // The tip shows only during a run.
                 if (InGamePage.Instance != null && InGamePage.Instance.gameObject.activeInHierarchy)
                 {
-                    InGamePage.Instance.ShowMissitonTip(mission.Describe);
+                    InGamePage.Instance.ShowMissionTip(mission.Describe);
                 }
             }
         }

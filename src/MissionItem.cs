@@ -28,7 +28,7 @@ public class MissionItem : MonoBehaviour
 
         Progress.text = data.CurrentValue.ToString() + "/" + data.TargetValue.ToString();
 
-        SetSatrs(data.Experience);
+        SetStars(data.Experience);
 
         AwardCount.text = data.RewardCoins.ToString();
 
@@ -51,7 +51,7 @@ public class MissionItem : MonoBehaviour
         }
     }
 
-    public void SetSatrs(int count)
+    public void SetStars(int count)
     {
         for (int i = 0; i < Stars.Count; i++)
         {

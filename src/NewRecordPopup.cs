@@ -56,9 +56,9 @@ public class NewRecordPopup : MonoBehaviour
 
         // Recomputed here instead of parsed from the label, so it must stay equal to the formula
         // in OnEnable.
-        int a = Mathf.Max(500, GlobalData.instance.CheckPoints * 1000);
+        int reward = Mathf.Max(500, GlobalData.instance.CheckPoints * 1000);
 
-        GlobalData.instance.GameGold += a;
+        GlobalData.instance.GameGold += reward;
 
         TopBar.instance.UpdateBar();
 

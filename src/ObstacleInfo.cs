@@ -46,7 +46,7 @@ public class ObstacleInfo : MonoBehaviour
         }
     }
 
-    public void PlayPartical(){
+    public void PlayParticle(){
             if (ExplosionPartical != null){
                 ExplosionPartical.Play(true);
             }
@@ -58,7 +58,7 @@ public class ObstacleInfo : MonoBehaviour
     public void CollideWithCar(){
         // Sound and particles play before the push, whatever the obstacle type.
         PlaySource();
-        PlayPartical();
+        PlayParticle();
         //达到减速、旋转、受力的效果
         switch (Type){
             case ObstacleEnum.Car:

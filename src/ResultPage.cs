@@ -136,7 +136,7 @@ public class ResultPage : MonoBehaviour
     /// Spawns ten coins 0.05 s apart after a 1.5 s delay, each offset by 0 to 4 units from the
     /// record badge.
     /// </summary>
-    IEnumerator NewRecodeAnimation()
+    IEnumerator NewRecordAnimation()
     {
         yield return new WaitForSeconds(1.5f);
 

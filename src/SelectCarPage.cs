@@ -319,7 +319,7 @@ public class SelectCarPage : MonoBehaviour
             DisplayManager.instance.UpgradeParticle.Play();
 
             GlobalData.instance.GameGold -= cost;
-            CarDataManager.instance.AttributeUpgrde(data.ID, type);
+            CarDataManager.instance.AttributeUpgrade(data.ID, type);
             PageLogManager.SendLog(3);
         }
         else

@@ -47,8 +47,8 @@ public class StorePage : MonoBehaviour
         {
             if (PlayerPrefs.GetString("STORE_LAST_FREE_TIME", "null") != "null")
             {
-                int record = GameTimeManager.ConvertToSceond(PlayerPrefs.GetString("STORE_LAST_FREE_TIME"));
-                int current = GameTimeManager.ConvertToSceond(GameTimeManager.getCurrentTime(CurrentTime.Time));
+                int record = GameTimeManager.ConvertToSecond(PlayerPrefs.GetString("STORE_LAST_FREE_TIME"));
+                int current = GameTimeManager.ConvertToSecond(GameTimeManager.getCurrentTime(CurrentTime.Time));
                 if ((current - record) >= LimitTime)
                 {
                     timing = 0f;

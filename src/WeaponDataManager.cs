@@ -87,7 +87,7 @@ public class WeaponDataManager : MonoBehaviour
     /// <summary>
     /// 提升枪械属性
     /// </summary>
-    public void AttributeUpgrde(int id, int type)
+    public void AttributeUpgrade(int id, int type)
     {
         // Types are 1 damage, 2 magazine and 3 reload; any other type changes nothing but still
         // saves.

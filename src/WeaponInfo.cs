@@ -43,7 +43,7 @@ public class WeaponInfo : MonoBehaviour
 
 
     void Awake(){
-        CreateButtles();
+        CreateBullets();
     }
 
     public void init(WeaponData data){
@@ -58,7 +58,7 @@ public class WeaponInfo : MonoBehaviour
         ShootInterval = 0;
     }
 
-    void CreateButtles(){
+    void CreateBullets(){
         // Pool of 20 bullets is made once; shoot takes from the front and Recovery adds back at
         // the end.
         for (int i = 0; i < 20; i++)
@@ -67,8 +67,8 @@ public class WeaponInfo : MonoBehaviour
             temp.transform.SetParent(BulletRoot);
             temp.transform.localPosition = Vector3.zero;
             temp.SetActive(false);
-            BulletInfo bullte = temp.GetComponent<BulletInfo>();
-            Bullets.Add(bullte);
+            BulletInfo bullet = temp.GetComponent<BulletInfo>();
+            Bullets.Add(bullet);
         }
     }
     public void SetReloading()

@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
-/// One row of the weapon screen showing a single upgradable attribute, selected by tag 1 damage, 2
+/// One row of the weapon screen showing a single upgradable attribute, selected by type 1 damage, 2
 /// ammo, any other value reload.
 /// </summary>
 public class WeaponInfoItem : MonoBehaviour
@@ -17,14 +17,14 @@ public class WeaponInfoItem : MonoBehaviour
     /// Rebuilds the row from current levels; levels run 0 to 5 and index Value and Cost, so a level
     /// above 5 would throw.
     /// </summary>
-    public void init(WeaponData data, int tag)
+    public void init(WeaponData data, int type)
     {
-        WeaponAttribute weaponAttribute = WeaponDataManager.instance.GetWeaponAttribute(data.ID, tag);
+        WeaponAttribute weaponAttribute = WeaponDataManager.instance.GetWeaponAttribute(data.ID, type);
         // Clearing first keeps repeated init calls from stacking listeners, which would charge
         // gold once per stacked handler.
         Upgrade.onClick.RemoveAllListeners();
-        Upgrade.onClick.AddListener(() => OnUpgradeClick(data, tag));
-        switch (tag)
+        Upgrade.onClick.AddListener(() => OnUpgradeClick(data, type));
+        switch (type)
         {
             case 1:
                 Value.text = weaponAttribute.Value[data.DamageLevel].ToString();
@@ -88,12 +88,12 @@ public class WeaponInfoItem : MonoBehaviour
     /// <summary>
     /// Charges gold for the next level of the tagged attribute, then redraws this row only.
     /// </summary>
-    private void OnUpgradeClick(WeaponData data, int tag)
+    private void OnUpgradeClick(WeaponData data, int type)
     {
         GameAudioManager.Instance.Play(GameAudioManager.Instance.ClickClip);
-        WeaponAttribute weaponAttribute = WeaponDataManager.instance.GetWeaponAttribute(data.ID, tag);
+        WeaponAttribute weaponAttribute = WeaponDataManager.instance.GetWeaponAttribute(data.ID, type);
         int currentCost = 0;
-        switch (tag)
+        switch (type)
         {
             case 1:
                 currentCost = weaponAttribute.Cost[data.DamageLevel];
@@ -101,7 +101,7 @@ public class WeaponInfoItem : MonoBehaviour
             case 2:
                 currentCost = weaponAttribute.Cost[data.BulletLevel];
                 break;
-            // Tag 3 and any unknown tag both price the reload level.
+            // Type 3 and any unknown type both price the reload level.
             default:
                 currentCost = weaponAttribute.Cost[data.ReloadLevel];
                 break;
@@ -113,8 +113,8 @@ public class WeaponInfoItem : MonoBehaviour
             GlobalData.instance.GameGold -= currentCost;
             TopBar.instance.UpdateBar();
             PageLogManager.SendLog(PageLog.UpgradeWeapon);
-            WeaponDataManager.instance.AttributeUpgrde(data.ID, tag);
-            init(data, tag);
+            WeaponDataManager.instance.AttributeUpgrade(data.ID, type);
+            init(data, type);
         }
         else
         {

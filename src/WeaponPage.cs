@@ -42,7 +42,7 @@ public class WeaponPage : MonoBehaviour
     {
         for(int i = 0; i < InfoItems.Length; i++)
         {
-            // Row order in InfoItems decides the tag: element 0 is damage, 1 ammo, 2 reload.
+            // Row order in InfoItems decides the type: element 0 is damage, 1 ammo, 2 reload.
             InfoItems[i].init(data, i + 1);
         }
     }

@@ -177,12 +177,12 @@ public class ZombieInfo : MonoBehaviour
         // no offset of its own. The int Range(-1, 1) gives only -1 or 0.
         transform.DOLocalMove(transform.position + new Vector3(Random.Range(-1, 1), 1.2f, 0.8f), 0.4f).SetEase(Ease.OutQuint);
         transform.DORotate(new Vector3(Random.Range(0, 180), Random.Range(0, 180), Random.Range(0, 180)), 0.6f).SetEase(Ease.OutQuint);
-        StartCoroutine(DeadPaticle());
+        StartCoroutine(DeadParticle());
     }
     /// <summary>
     /// 死亡动画
     /// </summary>
-    public IEnumerator DeadPaticle()
+    public IEnumerator DeadParticle()
     {
         Particle_Death.Play(true);
         yield return new WaitForSeconds(1f);

@@ -124,8 +124,8 @@ public class DataTests : GameTest
         {
             for (int type = 1; type <= 4; type++)
             {
-                CarDataManager.instance.AttributeUpgrde(0, type);
-                WeaponDataManager.instance.AttributeUpgrde(0, type);
+                CarDataManager.instance.AttributeUpgrade(0, type);
+                WeaponDataManager.instance.AttributeUpgrade(0, type);
             }
         }
         CarData car = CarDataManager.instance.GetCarData(0);

@@ -180,9 +180,9 @@ public class GarageTests : GameTest
     public void RunFollowsTheOperateAndWeightLevels()
     {
         Garage();
-        CarDataManager.instance.AttributeUpgrde(0, 2);
-        CarDataManager.instance.AttributeUpgrde(0, 2);
-        CarDataManager.instance.AttributeUpgrde(0, 3);
+        CarDataManager.instance.AttributeUpgrade(0, 2);
+        CarDataManager.instance.AttributeUpgrade(0, 2);
+        CarDataManager.instance.AttributeUpgrade(0, 3);
         Click("StartGame");
         Game.Wait(4);
         CarInfo car = GameSceneManager.instance.Car;
@@ -290,12 +290,12 @@ public class GarageTests : GameTest
     {
         CarDataManager cars = CarDataManager.instance;
         cars.ActivateCar(3);
-        cars.AttributeUpgrde(3, 1);
-        cars.AttributeUpgrde(3, 1);
-        cars.AttributeUpgrde(3, 2);
+        cars.AttributeUpgrade(3, 1);
+        cars.AttributeUpgrade(3, 1);
+        cars.AttributeUpgrade(3, 2);
         for (int i = 0; i < 6; i++)
         {
-            cars.AttributeUpgrde(0, 3);
+            cars.AttributeUpgrade(0, 3);
         }
         Assert.Equal("1_0_0_5,0_0_0_0,0_0_0_0,1_2_1_0,0_0_0_0", PlayerPrefs.GetString("CAR_SAVE_DATA"));
         Restart();

@@ -390,9 +390,9 @@ public class RunTests : GameTest
         Die();
         Click("Skip");
         CarDataManager.instance.ActivateCar(1);
-        CarDataManager.instance.AttributeUpgrde(0, 1);
+        CarDataManager.instance.AttributeUpgrade(0, 1);
         WeaponDataManager.instance.ActivateWeapon(1);
-        WeaponDataManager.instance.AttributeUpgrde(0, 2);
+        WeaponDataManager.instance.AttributeUpgrade(0, 2);
         int gold = Data.GameGold;
         int best = PlayerPrefs.GetInt("GAME_BEST_SCORE");
         string missions = string.Join(",", MissionDataManager.instance.GameMissions.Select(m => m.CurrentValue));

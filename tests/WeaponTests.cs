@@ -152,8 +152,8 @@ public class WeaponTests : GameTest
         Assert.Equal(new[] { 0, 3, 0 }, new[] { Gun(1).DamageLevel, Gun(1).BulletLevel, Gun(1).ReloadLevel });
         Assert.Equal(5, Gun(2).ReloadLevel);
         WeaponDataManager.instance.ActivateWeapon(1);
-        WeaponDataManager.instance.AttributeUpgrde(0, 3);
-        WeaponDataManager.instance.AttributeUpgrde(2, 1);
+        WeaponDataManager.instance.AttributeUpgrade(0, 3);
+        WeaponDataManager.instance.AttributeUpgrade(2, 1);
         Assert.Equal("1_2_0_2,1_0_3_0,1_5_5_5", PlayerPrefs.GetString("GUN_SAVE_DATA"));
     }
 
