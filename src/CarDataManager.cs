@@ -140,13 +140,13 @@ public class CarDataManager : MonoBehaviour
                 datas += dataStr;
             }
         }
-        PlayerPrefs.SetString("CAR_SAVE_DATA", datas);
+        PlayerPrefs.SetString(BasicDatas.CarSaveData, datas);
     }
 
     void ReadDatas()
     {
         // "NULL" is the default that marks no save yet.
-        string datas = PlayerPrefs.GetString("CAR_SAVE_DATA", "NULL");
+        string datas = PlayerPrefs.GetString(BasicDatas.CarSaveData, "NULL");
         if(datas != "NULL")
         {
             // Index i follows save order; a save with more cars than CarDatas throws, and a

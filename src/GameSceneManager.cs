@@ -469,7 +469,7 @@ public class GameSceneManager : MonoBehaviour
         // third kill of a combo at checkpoint 2 gives 30 gold and 50+10+30 = 90 score; a lone kill
         // before any checkpoint gives 40 score.
         ComboKills++;
-        ComboTime = 2f;
+        ComboTime = LimitComboTime;
         // 连击数增加 杀死僵尸总数增加 击杀数增加
         GlobalData.instance.TotalZombieKilled++;
         // Every kill reported through this method is counted as a car kill.

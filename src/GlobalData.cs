@@ -271,11 +271,11 @@ public class GlobalData : MonoBehaviour
         // 从xml文档中读取数据到List
         LoadDataFromXml();
         // 检查登陆天数
-        if (PlayerPrefs.GetString("LAST_LOGON_DATE") != GameTimeManager.getCurrentTime(CurrentTime.Date))
+        if (PlayerPrefs.GetString(BasicDatas.LastLogonDate) != GameTimeManager.getCurrentTime(CurrentTime.Date))
         {
             // A new day is any date string that differs from the stored one, so LogonDays counts
             // days with a login, not consecutive days. The property setter stores the new count.
-            PlayerPrefs.SetString("LAST_LOGON_DATE", GameTimeManager.getCurrentTime(CurrentTime.Date));
+            PlayerPrefs.SetString(BasicDatas.LastLogonDate, GameTimeManager.getCurrentTime(CurrentTime.Date));
             LogonDays++;
         }
         // SDK初始化

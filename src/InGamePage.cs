@@ -197,7 +197,7 @@ public class InGamePage : MonoBehaviour
         if (KillsRoot.gameObject.activeSelf)
         {
             // A combo lasts up to 2 units of ComboTime, so the bar drains as that time runs out.
-            ComboSlider.maxValue = 2f;
+            ComboSlider.maxValue = GameSceneManager.LimitComboTime;
             ComboSlider.value = GameSceneManager.instance.ComboTime;
         }
 

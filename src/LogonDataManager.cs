@@ -131,14 +131,14 @@ public class LogonDataManager : MonoBehaviour
                 }
             }
         }
-        PlayerPrefs.SetString("GAME_LOGON_SAVE_DATA", data);
+        PlayerPrefs.SetString(BasicDatas.LogonSaveData, data);
     }
     void ReadData()
     {
         // "Null" is the default returned when nothing is saved and leaves every flag false. Flags
         // are applied by position, so the saved string must not hold more entries than
         // GameLogonDatas.
-        string data = PlayerPrefs.GetString("GAME_LOGON_SAVE_DATA", "Null");
+        string data = PlayerPrefs.GetString(BasicDatas.LogonSaveData, "Null");
         if (data != "Null")
         {
             string[] datas = data.Split(',');

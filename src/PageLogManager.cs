@@ -32,7 +32,7 @@ public static class PageLogManager
     public static void Init()
     {
         counts.Clear();
-        string datas = PlayerPrefs.GetString("PAGE_LOG_SAVE_DATA", "NULL");
+        string datas = PlayerPrefs.GetString(BasicDatas.PageLogSaveData, "NULL");
         if (datas != "NULL" && datas != string.Empty)
         {
             string[] result = datas.Split(',');
@@ -56,6 +56,6 @@ public static class PageLogManager
         {
             datas.Add(pair.Key + "_" + pair.Value);
         }
-        PlayerPrefs.SetString("PAGE_LOG_SAVE_DATA", string.Join(",", datas));
+        PlayerPrefs.SetString(BasicDatas.PageLogSaveData, string.Join(",", datas));
     }
 }

@@ -44,9 +44,9 @@ public class ResultPage : MonoBehaviour
         int totalScore = GlobalData.instance.ScoreByKillZombie + GlobalData.instance.ScoreByRunning;
         // A stored best of 0 is treated as no record yet, so a first run records even a score of
         // 0.
-        if (PlayerPrefs.GetInt("GAME_BEST_SCORE", 0) == 0 || PlayerPrefs.GetInt("GAME_BEST_SCORE", 0) < totalScore)
+        if (PlayerPrefs.GetInt(BasicDatas.BestScore, 0) == 0 || PlayerPrefs.GetInt(BasicDatas.BestScore, 0) < totalScore)
         {
-            PlayerPrefs.SetInt("GAME_BEST_SCORE", totalScore);
+            PlayerPrefs.SetInt(BasicDatas.BestScore, totalScore);
 
             NewRecord.gameObject.SetActive(true);
             StartCoroutine(NewRecordPopup());
@@ -75,7 +75,7 @@ public class ResultPage : MonoBehaviour
             addScore = (GlobalData.instance.ScoreByKillZombie + GlobalData.instance.ScoreByRunning);
         }
         GameScore.text = addScore.ToString("F0");
-        BestScore.text = PlayerPrefs.GetInt("GAME_BEST_SCORE", 0).ToString();
+        BestScore.text = PlayerPrefs.GetInt(BasicDatas.BestScore, 0).ToString();
 
         if (addZombieGold < (GlobalData.instance.GoldsByKillZombie))
         {

@@ -108,7 +108,7 @@ public class SelectCarPage : MonoBehaviour
         }
 
         yield return new WaitForSeconds(0.5f);
-        DisplayManager.instance.ExchangeCamera(0);
+        DisplayManager.instance.ExchangeCamera(DisplayManager.DisplayPageEnum.CarInfo);
         DisplayManager.instance.ExchangeTarget(GlobalData.instance.WeaponIndex);
         DisplayManager.instance.autoRotate = true;
 
@@ -156,7 +156,7 @@ public class SelectCarPage : MonoBehaviour
             if (CurrentPageIndex == 0)
             {
                 //info part change display
-                DisplayManager.instance.ExchangeCamera(0);
+                DisplayManager.instance.ExchangeCamera(DisplayManager.DisplayPageEnum.CarInfo);
 
                 MainButtons.gameObject.SetActive(true);
                 MainButtons.DOLocalMoveY(-295f, 0.5f);
@@ -180,7 +180,7 @@ public class SelectCarPage : MonoBehaviour
             }
             else if (CurrentPageIndex == 1)
             {
-                DisplayManager.instance.ExchangeCamera(1);
+                DisplayManager.instance.ExchangeCamera(DisplayManager.DisplayPageEnum.CarUpgrade);
                 
                 UpgradeButtons.gameObject.SetActive(true);
                 UpgradeButtons.DOLocalMoveY(-220f, 0.5f);
@@ -210,7 +210,7 @@ public class SelectCarPage : MonoBehaviour
         }
         else
         {
-            DisplayManager.instance.ExchangeCamera(1);
+            DisplayManager.instance.ExchangeCamera(DisplayManager.DisplayPageEnum.CarUpgrade);
             
             MainButtons.DOLocalMoveY(-450f, 0.5f).OnComplete(delegate
             {
@@ -231,17 +231,16 @@ public class SelectCarPage : MonoBehaviour
     {
         CarData data = CarDataManager.instance.GetCarData(GlobalData.instance.CarIndex);
         // Levels run 0 to 5; at 5 the Cost lookup is skipped by the short-circuit.
-        int MAXLEVEL = 5;
 
         CarAttribute armorAttribute = CarDataManager.instance.GetCarAttribute(data.ID, 1);
         CarAttribute operateAttribute = CarDataManager.instance.GetCarAttribute(data.ID, 2);
         CarAttribute weightAttribute = CarDataManager.instance.GetCarAttribute(data.ID, 3);
 
-        if ((data.ArmorLevel < MAXLEVEL && GlobalData.instance.GameGold >= armorAttribute.Cost[data.ArmorLevel])
+        if ((data.ArmorLevel < CarDataManager.MaxAttributeLevel && GlobalData.instance.GameGold >= armorAttribute.Cost[data.ArmorLevel])
             ||
-            (data.OperateLevel < MAXLEVEL && GlobalData.instance.GameGold >= operateAttribute.Cost[data.OperateLevel])
+            (data.OperateLevel < CarDataManager.MaxAttributeLevel && GlobalData.instance.GameGold >= operateAttribute.Cost[data.OperateLevel])
             ||
-            (data.WeightLevel < MAXLEVEL && GlobalData.instance.GameGold >= weightAttribute.Cost[data.WeightLevel])
+            (data.WeightLevel < CarDataManager.MaxAttributeLevel && GlobalData.instance.GameGold >= weightAttribute.Cost[data.WeightLevel])
          )
         {
             return true;
@@ -402,7 +401,7 @@ public class SelectCarPage : MonoBehaviour
     {
         // Sharing is offered once per date: the button shows when today's date differs from the
         // saved share date, or none is saved.
-        return GameTimeManager.getCurrentTime(CurrentTime.Date) != PlayerPrefs.GetString("GAME_SHARE_SAVEDATA", "Null");
+        return GameTimeManager.getCurrentTime(CurrentTime.Date) != PlayerPrefs.GetString(BasicDatas.GameShareSaveData, "Null");
     }
     public void OnFacebookShare()
     {
@@ -414,7 +413,7 @@ public class SelectCarPage : MonoBehaviour
                 ShareButton.gameObject.SetActive(false);
                 // The date is saved only on success, so a failed share can be retried the same
                 // day.
-                PlayerPrefs.SetString("GAME_SHARE_SAVEDATA", GameTimeManager.getCurrentTime(CurrentTime.Date));
+                PlayerPrefs.SetString(BasicDatas.GameShareSaveData, GameTimeManager.getCurrentTime(CurrentTime.Date));
                 Singleton<UiManager>.Instance.ShowRewardPopup(0, 8);
             }
             else

@@ -43,11 +43,11 @@ public class StorePage : MonoBehaviour
     {
         // The cooldown is only restored when the last free claim was on the same day of the year;
         // any other day clears it.
-        if (PlayerPrefs.GetInt("STORE_LAST_FREE_DAY", -1) == (GameTimeManager.getTodayOfYear()))
+        if (PlayerPrefs.GetInt(BasicDatas.StoreLastFreeDay, -1) == (GameTimeManager.getTodayOfYear()))
         {
-            if (PlayerPrefs.GetString("STORE_LAST_FREE_TIME", "null") != "null")
+            if (PlayerPrefs.GetString(BasicDatas.StoreLastFreeTime, "null") != "null")
             {
-                int record = GameTimeManager.ConvertToSecond(PlayerPrefs.GetString("STORE_LAST_FREE_TIME"));
+                int record = GameTimeManager.ConvertToSecond(PlayerPrefs.GetString(BasicDatas.StoreLastFreeTime));
                 int current = GameTimeManager.ConvertToSecond(GameTimeManager.getCurrentTime(CurrentTime.Time));
                 if ((current - record) >= LimitTime)
                 {
@@ -133,8 +133,8 @@ public class StorePage : MonoBehaviour
                     timing = LimitTime;
                     StoreItems[0].Price.gameObject.SetActive(true);
                     StoreItems[0].BuyButton.interactable = false;
-                    PlayerPrefs.SetInt("STORE_LAST_FREE_DAY", GameTimeManager.getTodayOfYear());
-                    PlayerPrefs.SetString("STORE_LAST_FREE_TIME", GameTimeManager.getCurrentTime(CurrentTime.Time));
+                    PlayerPrefs.SetInt(BasicDatas.StoreLastFreeDay, GameTimeManager.getTodayOfYear());
+                    PlayerPrefs.SetString(BasicDatas.StoreLastFreeTime, GameTimeManager.getCurrentTime(CurrentTime.Time));
                 });
 
 

@@ -23,7 +23,7 @@ public class UpgradeButton : MonoBehaviour
 
         if (type == 1)
         {
-            if (data.ArmorLevel >= 5)
+            if (data.ArmorLevel >= CarDataManager.MaxAttributeLevel)
             {
                 BuyPart.gameObject.SetActive(false);
                 FreePart.gameObject.SetActive(false);
@@ -37,13 +37,13 @@ public class UpgradeButton : MonoBehaviour
             }
             // Cost is read only below the cap, so Cost needs one price per level from 0 to 4; at
             // level 5 the price text keeps its old value.
-            if (data.ArmorLevel < 5)
+            if (data.ArmorLevel < CarDataManager.MaxAttributeLevel)
                 Price.text = attribute.Cost[data.ArmorLevel].ToString();
             SetLevel(data.ArmorLevel);
         }
         else if (type == 2)
         {
-            if (data.OperateLevel >= 5)
+            if (data.OperateLevel >= CarDataManager.MaxAttributeLevel)
             {
                 BuyPart.gameObject.SetActive(false);
                 FreePart.gameObject.SetActive(false);
@@ -55,13 +55,13 @@ public class UpgradeButton : MonoBehaviour
                 BuyPart.gameObject.SetActive(true);
                 FreePart.gameObject.SetActive(false);
             }
-            if (data.OperateLevel < 5)
+            if (data.OperateLevel < CarDataManager.MaxAttributeLevel)
                 Price.text = attribute.Cost[data.OperateLevel].ToString();
             SetLevel(data.OperateLevel);
         }
         else if (type == 3)
         {
-            if (data.WeightLevel >= 5)
+            if (data.WeightLevel >= CarDataManager.MaxAttributeLevel)
             {
                 BuyPart.gameObject.SetActive(false);
                 FreePart.gameObject.SetActive(false);
@@ -73,7 +73,7 @@ public class UpgradeButton : MonoBehaviour
                 BuyPart.gameObject.SetActive(true);
                 FreePart.gameObject.SetActive(false);
             }
-            if (data.WeightLevel < 5)
+            if (data.WeightLevel < CarDataManager.MaxAttributeLevel)
                 Price.text = attribute.Cost[data.WeightLevel].ToString();
             SetLevel(data.WeightLevel);
         }

@@ -139,13 +139,13 @@ public class WeaponDataManager : MonoBehaviour
                 datas += dataStr;
             }
         }
-        PlayerPrefs.SetString("GUN_SAVE_DATA", datas);
+        PlayerPrefs.SetString(BasicDatas.GunSaveData, datas);
     }
 
     void ReadDatas()
     {
         // "NULL" is the default that marks no save yet; entries follow save order.
-        string datas = PlayerPrefs.GetString("GUN_SAVE_DATA", "NULL");
+        string datas = PlayerPrefs.GetString(BasicDatas.GunSaveData, "NULL");
         if (datas != "NULL")
         {
             string[] result = datas.Split(',');

@@ -30,9 +30,9 @@ public class WeaponInfoItem : MonoBehaviour
                 Value.text = weaponAttribute.Value[data.DamageLevel].ToString();
                 // The slider is scaled to the level 5 value, so at level 2 it shows Value[2]
                 // against Value[5].
-                ValueSlider.maxValue = weaponAttribute.Value[5];
+                ValueSlider.maxValue = weaponAttribute.Value[WeaponDataManager.MaxAttributeLevel];
                 ValueSlider.value = weaponAttribute.Value[data.DamageLevel];
-                if(data.DamageLevel < 5)
+                if(data.DamageLevel < WeaponDataManager.MaxAttributeLevel)
                 {
                     Upgrade.gameObject.SetActive(true);
                     MaxItem.gameObject.SetActive(false);
@@ -48,9 +48,9 @@ public class WeaponInfoItem : MonoBehaviour
                 break;
             case 2:
                 Value.text = weaponAttribute.Value[data.BulletLevel].ToString();
-                ValueSlider.maxValue = weaponAttribute.Value[5];
+                ValueSlider.maxValue = weaponAttribute.Value[WeaponDataManager.MaxAttributeLevel];
                 ValueSlider.value = weaponAttribute.Value[data.BulletLevel];
-                if (data.BulletLevel < 5)
+                if (data.BulletLevel < WeaponDataManager.MaxAttributeLevel)
                 {
                     Upgrade.gameObject.SetActive(true);
                     MaxItem.gameObject.SetActive(false);
@@ -67,8 +67,8 @@ public class WeaponInfoItem : MonoBehaviour
                 Value.text = weaponAttribute.Value[data.ReloadLevel].ToString();
                 // Here max and value are taken the other way round from the damage and ammo rows.
                 ValueSlider.maxValue = weaponAttribute.Value[data.ReloadLevel];
-                ValueSlider.value = weaponAttribute.Value[5];
-                if (data.ReloadLevel < 5)
+                ValueSlider.value = weaponAttribute.Value[WeaponDataManager.MaxAttributeLevel];
+                if (data.ReloadLevel < WeaponDataManager.MaxAttributeLevel)
                 {
                     Upgrade.gameObject.SetActive(true);
                     MaxItem.gameObject.SetActive(false);
