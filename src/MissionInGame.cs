@@ -28,7 +28,7 @@ public class MissionInGame : MonoBehaviour
         // Missions must hold at least as many slots as GameMissions, or this throws.
         for (int i = 0; i < MissionDataManager.instance.GameMissions.Count; i ++)
         {
-            bool done = MissionDataManager.instance.GameMissions[i].CurrentValue >= MissionDataManager.instance.GameMissions[i].TargetValue ? true : false;
+            bool done = MissionDataManager.instance.GameMissions[i].CurrentValue >= MissionDataManager.instance.GameMissions[i].TargetValue;
 
             Missions[i].Icon.gameObject.SetActive(done);
 
@@ -57,7 +57,7 @@ public class MissionInGame : MonoBehaviour
         {
             // Shows the first num stars. Values above the slot count show all; zero or negative
             // shows none.
-            Missions[id].Experience[i].gameObject.SetActive(i < num ? true : false);
+            Missions[id].Experience[i].gameObject.SetActive(i < num);
         }
     }
 

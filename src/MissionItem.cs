@@ -55,7 +55,7 @@ public class MissionItem : MonoBehaviour
     {
         for (int i = 0; i < Stars.Count; i++)
         {
-            Stars[i].gameObject.SetActive((i < count ? true : false));
+            Stars[i].gameObject.SetActive(i < count);
         }
     }
 }

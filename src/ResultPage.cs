@@ -97,7 +97,7 @@ public class ResultPage : MonoBehaviour
             addRunningGold = GlobalData.instance.GoldsByRunning;
         }
         // Distance is divided by 1000 for display, e.g. 2345 shows as "2.35Km".
-        DistanceCount.text = ((float)GlobalData.instance.RunningDistance * 0.001f).ToString("F2") + "Km";
+        DistanceCount.text = (GlobalData.instance.RunningDistance * 0.001f).ToString("F2") + "Km";
         DistanceGolds.text = addRunningGold.ToString("F0");
 
         if (addCheckPointGold < GlobalData.instance.GoldsByCheckPoints)

@@ -62,8 +62,8 @@ public class SettingPopup : MonoBehaviour
         SensibilityKey.text = (SensibilitySlider.value * 100).ToString("F0") + "%";
         SoundToggle.isOn = GlobalData.instance.GameSound;
         MusicToggle.isOn = GlobalData.instance.GameMusic;
-        GravityModel.isOn = GlobalData.instance.ControlType == 0 ? true : false;
-        ButtonModel.isOn = GlobalData.instance.ControlType == 1 ? true : false;
+        GravityModel.isOn = GlobalData.instance.ControlType == 0;
+        ButtonModel.isOn = GlobalData.instance.ControlType == 1;
     }
     public void UpdateSensibilityKey()
     {
@@ -73,7 +73,7 @@ public class SettingPopup : MonoBehaviour
 
     public void OnMusicClick(bool isOn)
     {
-        if (isOn == true)
+        if (isOn)
         {
             GlobalData.instance.GameMusic = true;
         }
@@ -86,7 +86,7 @@ public class SettingPopup : MonoBehaviour
 
     public void OnSoundClick(bool isOn)
     {
-        if (isOn == true)
+        if (isOn)
         {
             GlobalData.instance.GameSound = true;
         }
@@ -102,7 +102,7 @@ public class SettingPopup : MonoBehaviour
     /// </summary>
     public void SelectMode(bool isOn, int mode)
     {
-        if (isOn == true)
+        if (isOn)
             GlobalData.instance.ControlType = mode;
 
         GameAudioManager.Instance.Play(GameAudioManager.Instance.ClickClip);
