@@ -31,7 +31,6 @@ public static class DataManager
         using Stream stream = new FileStream(path + name + ".bin", FileMode.Create, FileAccess.Write, FileShare.ReadWrite);
         BinaryFormatter bf = new BinaryFormatter();
         bf.Serialize(stream, obj);
-        stream.Close();
     }
     public static T ReadData<T>(string name)
     {
@@ -39,7 +38,6 @@ public static class DataManager
         using Stream stream = new FileStream(path + name + ".bin", FileMode.Open, FileAccess.Read, FileShare.Read);
         BinaryFormatter bf = new BinaryFormatter();
         T obj = (T)bf.Deserialize(stream);
-        stream.Close();
         return obj;
     }
     public static void DeleteData(string name)
